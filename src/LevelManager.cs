@@ -1,0 +1,20 @@
+using UnityEngine;
+
+/// <summary>
+/// Has no behaviour; attaching it does nothing.
+/// </summary>
+public class LevelManager : MonoBehaviour
+{
+
+    // Start is called before the first frame update
+    void Start()
+    {
+
+    }
+
+    // Update is called once per frame
+    void Update()
+    {
+
+    }
+}

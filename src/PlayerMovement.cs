@@ -1,0 +1,29 @@
+using UnityEngine;
+
+/// <summary>
+/// Force-based movement: speed builds while input is held, scaled by velocity.
+/// </summary>
+public class PlayerMovement : MonoBehaviour
+{
+
+    [SerializeField]
+    private float velocity = 5;
+
+    private Rigidbody rigidbody;
+
+    // Start is called before the first frame update
+    void Start()
+    {
+        rigidbody = GetComponent<Rigidbody>();
+    }
+
+    // Update is called once per frame
+    void Update()
+    {
+        float x = Input.GetAxis("Horizontal");
+        float z = Input.GetAxis("Vertical");
+        Vector3 direction = new Vector3(x, 0, z);
+        // Applied in Update, so the push depends on frame rate.
+        rigidbody.AddForce(direction * velocity);
+    }
+}
