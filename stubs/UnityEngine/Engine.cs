@@ -36,6 +36,7 @@ namespace UnityEngine
                     Objects.RemoveAll(o => IsWithin(o.transform, gameObject));
                 }
             }
+            // A new scene's Awake and Start run at once, before its first frame is shown.
             if (SceneManagement.SceneManager.LoadPending())
             {
                 StartNew();
@@ -113,8 +114,7 @@ namespace UnityEngine
                 for (int j = i + 1; j < colliders.Count; j++)
                 {
                     SphereCollider a = colliders[i], b = colliders[j];
-                    if ((a.isTrigger || b.isTrigger) && a.gameObject.activeInHierarchy && b.gameObject.activeInHierarchy
-                        && Vector3.Distance(a.transform.position, b.transform.position) < a.radius + b.radius)
+                    if ((a.isTrigger || b.isTrigger) && Vector3.Distance(a.transform.position, b.transform.position) < a.radius + b.radius)
                     {
                         now.Add((a, b));
                         a.gameObject.SendMessage("OnTriggerStay", b);
@@ -132,7 +132,7 @@ namespace UnityEngine
 
         private static void Exit(Collider self, Collider other)
         {
-            if (self.gameObject.activeInHierarchy && Objects.Contains(self.gameObject))
+            if (self.gameObject.activeInHierarchy)
             {
                 self.gameObject.SendMessage("OnTriggerExit", other);
             }
