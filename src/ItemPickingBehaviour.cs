@@ -52,8 +52,9 @@ public class ItemPickingBehaviour : MonoBehaviour
             else if (itemHovered)
             {
                 ItemBehaviour itemBehaviour = hoveredItem.GetComponent<ItemBehaviour>();
-                // Skips an item already held by someone else.
-                if (itemBehaviour.isNotPicked())
+                // Skips an item already held by someone else, or one already consumed whose trigger
+                // never reported an exit.
+                if (itemBehaviour.isNotPicked() && itemBehaviour.isNotDestroyed())
                 {
                     pickedItem = hoveredItem;
                     itemBehaviour.PickItem(transform.position);

@@ -77,9 +77,9 @@ public class ItemProcessingBehaviour : MonoBehaviour
 
     public void PopItem()
     {
-        // Moves by the offset to positionToPop, landing the item there before it is released back
-        // to physics.
-        itemToProcess.transform.Translate(positionToPop.position - itemToProcess.transform.position);
+        // Moves by the world offset to positionToPop, whatever the item's rotation, landing the item
+        // there before it is released back to physics.
+        itemToProcess.transform.Translate(positionToPop.position - itemToProcess.transform.position, Space.World);
         itemToProcess.ReleaseItem();
         slot.Release();
     }

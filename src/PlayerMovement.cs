@@ -17,13 +17,13 @@ public class PlayerMovement : MonoBehaviour
         rigidbody = GetComponent<Rigidbody>();
     }
 
-    // Update is called once per frame
-    void Update()
+    // FixedUpdate is called once per physics step
+    void FixedUpdate()
     {
         float x = Input.GetAxis("Horizontal");
         float z = Input.GetAxis("Vertical");
         Vector3 direction = new Vector3(x, 0, z);
-        // Applied in Update, so the push depends on frame rate.
+        // Applied once per physics step, so the push does not depend on frame rate.
         rigidbody.AddForce(direction * velocity);
     }
 }

@@ -174,10 +174,16 @@ namespace UnityEngine
             set => localPosition = parent == null ? value : value - parent.position;
         }
 
-        public void Translate(Vector3 translation)
+        /// <summary>Moves by the vector in world space, the only space that the scripts ask for.</summary>
+        public void Translate(Vector3 translation, Space relativeTo)
         {
             position = position + translation;
         }
+    }
+
+    public enum Space
+    {
+        World
     }
 
     public class Rigidbody : Component
