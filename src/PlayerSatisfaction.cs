@@ -24,13 +24,13 @@ public class PlayerSatisfaction : MonoBehaviour
     public void Start()
     {
         lifePoints = this.maxLifePoints;
-        healthBar.value = (float)lifePoints;
+        healthBar.value = lifePoints;
     }
 
     public void LoseLife(int? itemNumber = null)
     {
         lifePoints--;
-        healthBar.value = (float)lifePoints;
+        healthBar.value = lifePoints;
         // Only exactly zero ends the game, so further losses go negative without firing again.
         if (lifePoints == 0)
         {
