@@ -35,16 +35,16 @@ public class GameOptions : MonoBehaviour
         Screen.SetResolution(this.resolutionX, this.resolutionY, false);
     }
 
-    public float GetTimeToBeProcessedByNumber(int itemNumber)
+    public float GetTimeInProcessorByNumber(int itemNumber)
     {
-        return GetTimeToBeProcessedByIndex(itemNumber - 1);
+        return GetTimeInProcessorByIndex(itemNumber - 1);
     }
 
-    public float GetTimeToBeProcessedByIndex(int itemNumber)
+    public float GetTimeInProcessorByIndex(int itemIndex)
     {
         // Takes a 0-based index and reads TimeInProcessor only, not the sum from
         // GetTimeToBeProcessed.
-        return this.TimeInProcessor[itemNumber];
+        return this.TimeInProcessor[itemIndex];
     }
 
     public void PauseGame() {

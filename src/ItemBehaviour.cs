@@ -25,7 +25,7 @@ public class ItemBehaviour : MonoBehaviour
     private Rigidbody rigidbody;
     private int number = 0;
     private bool isDestroyed = false;
-    private float maxTimeToBeProcessed;
+    private float maxTimeToProcess;
 
     private void Start()
     {
@@ -41,7 +41,7 @@ public class ItemBehaviour : MonoBehaviour
 
     public float TimeToProcess()
     {
-        return maxTimeToBeProcessed;
+        return maxTimeToProcess;
     }
 
     public bool IsSlotted()
@@ -151,10 +151,10 @@ public class ItemBehaviour : MonoBehaviour
         Process();
     }
 
-    public void SetNumber(int number, float timeToBeProcessed)
+    public void SetNumber(int number, float timeToProcess)
     {
         this.number = number;
-        maxTimeToBeProcessed = timeToBeProcessed;
+        maxTimeToProcess = timeToProcess;
     }
 
     public int GetNumber()

@@ -41,7 +41,7 @@ public class ItemSpawningBehaviour : MonoBehaviour
                 GameObject item = Instantiate(itemToInstantiate, positionToSpawn, new Quaternion(0, -180, 0, 0));
                 // itemNumber must be 1 to 8 to index ItemStyle art and GameOptions lists.
                 item.GetComponent<ItemStyle>().SetNumber(this.itemNumber);
-                item.GetComponent<ItemBehaviour>().SetNumber(this.itemNumber, this.gameOptions.GetTimeToBeProcessedByNumber(this.itemNumber));
+                item.GetComponent<ItemBehaviour>().SetNumber(this.itemNumber, this.gameOptions.GetTimeInProcessorByNumber(this.itemNumber));
             }
         }
         else

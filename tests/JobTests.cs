@@ -20,7 +20,7 @@ public class JobTests
         options.TimeInProcessor = new List<float> { 1, 2 };
         options.TimeToBeProcessed = new List<float> { 10, 20 };
         Assert.Equal(new[] { 11f, 22f }, options.GetTimeToBeProcessed());
-        Assert.Equal(1f, options.GetTimeToBeProcessedByNumber(1));
+        Assert.Equal(1f, options.GetTimeInProcessorByNumber(1));
     }
 
     [Fact]
