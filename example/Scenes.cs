@@ -31,8 +31,8 @@ public static class Scenes
         options.PlayerMaxSpeed = 5;
         options.PlayerMinimumSpeed = 2;
         options.MaxNumberOfItems = 8;
-        options.TimeInProcessor = Enumerable.Repeat(2f, 8).ToList();
-        options.TimeToBeProcessed = Enumerable.Repeat(40f, 8).ToList();
+        options.TimeInProcessor = Enumerable.Repeat(2f, options.MaxNumberOfItems).ToList();
+        options.TimeToBeProcessed = Enumerable.Repeat(40f, options.MaxNumberOfItems).ToList();
         manager.AddComponent<MainMenu>();
         var satisfaction = Add<PlayerSatisfaction>(manager, "healthBar", Lives = manager.AddComponent<Slider>(), "ScreenControllingScript", screens);
 
@@ -55,10 +55,10 @@ public static class Scenes
         Sphere(item, 0.5f, false);
         item.AddComponent<ItemBehaviour>();
         // Blank placeholders for the numbers' art.
-        Add<ItemStyle>(item, "art", Enumerable.Range(1, 8).Select(n => Hidden(Make("Art" + n, 0, 0, 0, item))).ToArray());
+        Add<ItemStyle>(item, "art", Enumerable.Range(1, options.MaxNumberOfItems).Select(n => Hidden(Make("Art" + n, 0, 0, 0, item))).ToArray());
         item.SetActive(false);
 
-        for (int number = 1; number <= 8; number++)
+        for (int number = 1; number <= options.MaxNumberOfItems; number++)
         {
             var shelf = Make("Shelf" + number, 2 * number - 9, 1, 4);
             Sphere(shelf, 0.5f, true);
