@@ -1,5 +1,5 @@
-// The start: does the host's part. It builds the scenes, reads one command a line, runs frames
-// and prints what the screen would show.
+// Does the host's part: builds the scenes, reads one command a line, runs frames and prints what
+// the screen would show.
 using System;
 using System.Collections.Generic;
 using System.Globalization;

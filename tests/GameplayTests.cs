@@ -9,8 +9,8 @@ using Xunit;
 // The engine's state is static, so the tests run one at a time.
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-/// <summary>One test a job, played through the example's scenes as the example plays them.</summary>
-public class JobTests
+/// <summary>Plays the game through the example's scenes, as the example plays them.</summary>
+public class GameplayTests
 {
     [Fact]
     public void OrderTimeAddsWaitingToProcessorTimeAndProcessingTimeIsProcessorTimeOnly()
